@@ -3,6 +3,7 @@ using UnityEngine;
 public class E_ArrowDetector : MonoBehaviour {
 
     public EnemySpearmanAiming ninja;
+    public E_mageAttack mage;
     
     Vector2 start_pos;
     Vector2 end_pos;
@@ -27,6 +28,13 @@ public class E_ArrowDetector : MonoBehaviour {
     {
         if (other.tag == "Arrow")
         {
+            // A mage does not dodge: it raises its shield, or teleports while the shield is not up.
+            if (mage != null)
+            {
+                if (use_shield) mage.UseShield();
+                if (use_teleport) mage.UseTeleport();
+                return;
+            }
             float arrow_speed = other.transform.GetComponent<Rigidbody2D>().velocity.magnitude;
             // Predicts the point 10 / speed seconds ahead, roughly 10 units of travel; at speed
             // 20, 0.5 s.

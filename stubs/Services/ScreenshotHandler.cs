@@ -1,0 +1,10 @@
+// Stand-in for the screenshot plug-in: only its event; no screenshot is saved here, so it is never raised.
+public static class ScreenshotHandler
+{
+    public static event System.Action ScreenshotFinishedSaving;
+
+    public static int SubscriberCount
+    {
+        get { return ScreenshotFinishedSaving == null ? 0 : ScreenshotFinishedSaving.GetInvocationList().Length; }
+    }
+}
