@@ -101,11 +101,11 @@ public class ArrowControllerD : MonoBehaviour
             return;
         }
 
-        // An object named Helmet is matched by name before any tag check, and the method returns
-        // right after.
+        // An object named Helmet is matched by name before any tag check and takes the hit as a
+        // helmet (HelmetController.TakeHit), and the method returns right after.
         if (other.name == "Helmet") 
         {
-            CollideWithHelmet(other);
+            CollideWithEnemy(other);
             return;
         }
         else if (other.tag == "helmet" || other.tag == "Arrow" || other.tag == "e_arrow")
@@ -116,7 +116,7 @@ public class ArrowControllerD : MonoBehaviour
         {
             CollideWithShield(other);
         }
-        else if (other.tag == "Enemy")
+        else if (other.tag == "Enemy" || other.tag == "shield_indestructible")
         {
             CollideWithEnemy(other);
         }

@@ -42,7 +42,6 @@ public class E_hp : MonoBehaviour {
 			return;
 		}
 		bool is_headshot = part == head;
-		Player_statistics.ArrowHit (true, is_headshot, true);
 		if (is_headshot) {
 			e_dead.SetHeadshoted ();
 			if (damage_type == ice_damage_type) {
@@ -50,21 +49,22 @@ public class E_hp : MonoBehaviour {
 			}
 		}
 		hp -= damage;
-		if (hp > 0) {
-			return;
+		if (hp <= 0) {
+			isDead = true;
+			if (damage_type == fire_damage_type) {
+				e_dead.FireDead ();
+			}
+			else if (damage_type == ice_damage_type) {
+				current_state = states.frozen;
+				e_dead.FrozenDead ();
+			}
+			else {
+				e_dead.Dead ();
+			}
+			e_dead.DestroyAfterTime ();
 		}
-		isDead = true;
-		if (damage_type == fire_damage_type) {
-			e_dead.FireDead ();
-		}
-		else if (damage_type == ice_damage_type) {
-			current_state = states.frozen;
-			e_dead.FrozenDead ();
-		}
-		else {
-			e_dead.Dead ();
-		}
-		e_dead.DestroyAfterTime ();
+		// Recorded after the death, so the kill's coins count the headshots in a row before this one.
+		Player_statistics.ArrowHit (true, is_headshot, true);
 	}
 
 	public void TakeExplosionDamage () {

@@ -31,9 +31,9 @@ public class EnemySpawner : MonoBehaviour {
 	 void SpawnFirstEnemy () {
 		// Starts at y = -20 so the archer visibly rises into place over 0.3 seconds.
 		GameObject arc = Instantiate (archer, new Vector2(SpawnPosition.GetSpawnPos(true, false).x, -20), transform.rotation);
-		// GetSpawnPos(true, ...) rolls a fresh random position on each call, so the target y here
-		// comes from a different roll than the x above.
-		arc.transform.DOMoveY (SpawnPosition.GetSpawnPos(true, false).y, 0.3f).SetEase (Ease.Linear).OnComplete (delegate {
+		// The target y is read from the same roll as the x above, which is also the recorded
+		// previous position.
+		arc.transform.DOMoveY (SpawnPosition.spawn_pos.y, 0.3f).SetEase (Ease.Linear).OnComplete (delegate {
 			// Arrow detection positions are set only after the archer has arrived.
 			arc.GetComponent<EnemySpearmanAiming>().arrowDetect.SetStartAndEndPos();
 		});
