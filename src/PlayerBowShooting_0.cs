@@ -126,11 +126,12 @@ public class PlayerBowShooting_0 : MonoBehaviour {
 	void RotateAimingBlog(){
 
 		fingerVector = pos1 - pos2;
-		fingerVector.Normalize ();
 
-		// Redraws only when the drag direction changes.
+		// The drag is compared before it is normalized, as the spear scripts do, so a longer pull
+		// in the same direction still draws further.
 		if (previous_fingerVector == fingerVector)
 			return;
+		fingerVector.Normalize ();
 		
 		// Pull is capped at 6 world units, so power tops out at 6 * 142 = 852.
 		vDistance = Vector2.ClampMagnitude (pos1 - pos2, 6); //magnitude = 6
@@ -241,6 +242,7 @@ public class PlayerBowShooting_0 : MonoBehaviour {
 		if (GlobalVariables.sound)
 			AudioSource.PlayClipAtPoint (lunching_arrow_sound [Random.Range (0, lunching_arrow_sound.Length)], new Vector3 (0, 0, 0));
 
+		Player_statistics.arrows_count += 1;
 	}
 
 	//===================================================================================

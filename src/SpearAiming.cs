@@ -170,11 +170,11 @@ public class SpearAiming : MonoBehaviour {
 
 		angle = Mathf.Atan2(fingerVector.y, fingerVector.x)*Mathf.Rad2Deg;
 
-		// Angles above 65 clamp to 65. Angles below -60 are set to 0.
+		// Aim is limited to between -60 and 65 degrees.
 		if (angle > 65) {
 			angle = 65;
 		} else if (angle < -60) {
-			angle = -0;
+			angle = -60;
 		}
 
 		if (angle < 25 && angle > -25) {

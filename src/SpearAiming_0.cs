@@ -2,8 +2,7 @@ using UnityEngine;
 using DG.Tweening;
 
 /// <summary>
-/// Drag-to-aim thrower without pause, dodge or registration handling. Aiming works the same way,
-/// but angles clamp to [-60, 65].
+/// Drag-to-aim thrower without pause, dodge or registration handling. Aiming works the same way.
 /// </summary>
 public class SpearAiming_0 : MonoBehaviour {
 
