@@ -25,6 +25,11 @@ public class Background : MonoBehaviour
         }
     }
 
+    // Shows the background_id that the start-up load read from PlayerPrefs.
+    void Start() {
+        SetBackground();
+    }
+
     public void ChangeBackground() {
         GlobalVariables.background_id++;
         // The wrap happens only after the id passes Length, so with 4 sprites the ids cycle 0 to

@@ -137,6 +137,11 @@ public class ScoreController : MonoBehaviour
         }
     }
 
+    void ShowShareButton()
+    {
+        share_button.SetActive(true);
+    }
+
     private void ShowMiniStatistic()
     {
         headshots_count_text.text = "x " + Player_statistics.headshots_count;
