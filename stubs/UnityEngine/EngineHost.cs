@@ -33,7 +33,7 @@ namespace UnityEngine
         /// <summary>Clears the scene, the saved prefs, the clock, the input and the running tweens.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects.ToArray()) go.destroyed = true;
+            foreach (GameObject go in objects.ToArray()) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
             objects.Clear(); invokes.Clear(); coroutines.Clear(); doomed.Clear();
             PlayerPrefs.prefs.Clear();
             Time.Reset();
