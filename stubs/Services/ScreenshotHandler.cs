@@ -2,9 +2,4 @@
 public static class ScreenshotHandler
 {
     public static event System.Action ScreenshotFinishedSaving;
-
-    public static int SubscriberCount
-    {
-        get { return ScreenshotFinishedSaving == null ? 0 : ScreenshotFinishedSaving.GetInvocationList().Length; }
-    }
 }

@@ -22,7 +22,6 @@ namespace UnityEngine
 
         class Invocation { public MonoBehaviour owner; public string name; public float time; }
 
-        public static int frameCount { get { return frame_count; } }
         public static bool pointerOverUI;
         public static SystemLanguage systemLanguage = SystemLanguage.English;
         public static int screenWidth = 1920, screenHeight = 1080;
@@ -215,18 +214,16 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float timeScale = 1f;
 
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt;
-            unscaledTime += dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
         }
-        internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0; timeScale = 1; }
+        internal static void Reset() { time = deltaTime = unscaledDeltaTime = 0; timeScale = 1; }
     }
 
     public enum KeyCode { None = 0, Escape = 27 }
