@@ -60,9 +60,9 @@ namespace UnityEngine
             frame_count++;
             Time.Advance(dt);
             foreach (MonoBehaviour m in Behaviours())
-                if (!m.started && m.awoken) { m.started = true; m.Call("Start", null); }
+                if (!m.started && m.awoken && !m.destroyed) { m.started = true; m.Call("Start", null); }
             foreach (MonoBehaviour m in Behaviours())
-                if (m.started) m.Call("Update", null);
+                if (m.started && !m.destroyed) m.Call("Update", null);
             RunInvokes();
             ResumeCoroutines(false);
             if (Ticking != null) Ticking(Time.deltaTime, Time.unscaledDeltaTime);
