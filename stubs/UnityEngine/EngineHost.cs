@@ -15,7 +15,6 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
         static int frame_count;
-        static bool in_end_of_frame;
 
         internal static event Action<float, float> Ticking;
         internal static event Action Resetting;
@@ -66,9 +65,7 @@ namespace UnityEngine
             RunInvokes();
             ResumeCoroutines(false);
             if (Ticking != null) Ticking(Time.deltaTime, Time.unscaledDeltaTime);
-            in_end_of_frame = true;
             ResumeCoroutines(true);
-            in_end_of_frame = false;
             RunDestroys();
             Input.EndFrame();
         }
@@ -204,7 +201,6 @@ namespace UnityEngine
                 c.waiting_for = y;
                 c.resume_frame = frame_count;
                 if (y is WaitForSeconds) c.resume_time = Time.time + ((WaitForSeconds)y).seconds;
-                if (y is WaitForEndOfFrame && in_end_of_frame) c.resume_frame = frame_count;
                 return;
             }
         }
