@@ -34,6 +34,7 @@ public class FireballController : MonoBehaviour
 
     void CollideWithPlayer(Collider2D other) {
         isStack = true;
+        other.GetComponent<PlayerCriticalPointD>().TakeHit(transform, transform.eulerAngles.z, damage);
         Instantiate(explosion, transform.position, transform.rotation);
         Destroy(gameObject);
     }

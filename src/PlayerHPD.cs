@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The player's hit points, on the player object next to its aiming script. Hits come through
-/// PlayerCriticalPointD; a bonus heart heals it up to max_hp.
+/// PlayerCriticalPointD; a bonus heart or a type-1 helmet's hit heals it up to max_hp.
 /// </summary>
 public class PlayerHPD : MonoBehaviour {
 	public float hp;
@@ -11,10 +11,12 @@ public class PlayerHPD : MonoBehaviour {
 
 	void OnEnable () {
 		BonusHP.OnHit += Heal;
+		HelmetController.OnHit += Heal;
 	}
 
 	void OnDisable () {
 		BonusHP.OnHit -= Heal;
+		HelmetController.OnHit -= Heal;
 	}
 
 	/// <summary>

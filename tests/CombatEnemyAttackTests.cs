@@ -34,6 +34,7 @@ public class CombatEnemyAttackTests : GameTest
         fireball = P("fireball");
         fireball.AddComponent<Rigidbody2D>().mass = 1.8f;
         var fc = fireball.AddComponent<FireballController>();
+        fc.damage = 1;
         fc.explosion = P("boom");
         var child = Obj("fireball_child", fireball.transform);
         child.AddComponent<Collider2D>();
@@ -206,15 +207,17 @@ public class CombatEnemyAttackTests : GameTest
     [Theory]
     [InlineData("Player")]
     [InlineData("Arrow")]
-    public void FireballExplodesOnPlayerAndArrowDestroysIt(string tag)
+    public void FireballExplodesOnPlayerAndHurtsItOrArrowDestroysIt(string tag)
     {
         var shot = Object.Instantiate(fireball);
         var hit = Obj("hit", Obj("arrow").transform, tag);
+        var php = hit.AddComponent<PlayerCriticalPointD>().hp = player.GetComponent<PlayerHPD>();
         shot.SendMessage("OnTriggerEnter2D", hit.AddComponent<Collider2D>());
         shot.transform.GetChild(0).SendMessage("OnTriggerEnter2D", hit.GetComponent<Collider2D>());
         EngineHost.Frame();
         Assert.False(shot);
         Assert.NotNull(GameObject.Find("boom(Clone)"));
         Assert.Equal(tag == "Player", (bool)hit);
+        Assert.Equal(tag == "Player" ? 2f : 3f, php.hp);
     }
 }

@@ -238,9 +238,17 @@ public class PlayerSideTests : GameTest
     }
 
     [Fact]
-    public void AnArrowOnTheBonusHeartHealsUpToMaxCountsAnAppleAndHidesItUntilShownAgain()
+    public void AnArrowOnTheBonusHeartOrATypeOneHelmetHealsUpToMaxCountsAnAppleAndHidesItUntilShownAgain()
     {
         Level();
+        part.TakeHit(held.transform, 0, 2);
+        var helmet = Obj("Helmet").AddComponent<HelmetController>();
+        helmet.helmet_hp = 3;
+        helmet.TakeHit();
+        Assert.Equal(1, hpd.hp);
+        helmet.helmet_type = 1;
+        helmet.TakeHit();
+        Assert.Equal(3, hpd.hp);
         part.TakeHit(held.transform, 0, 2);
         heart.SendMessage("OnTriggerEnter2D", shot);
         Assert.Equal(3, hpd.hp);
