@@ -44,6 +44,7 @@ public class BowPower : MonoBehaviour
         float zakruglenie = (float)System.Math.Round(proc_power_full, 0);
 
         power.text = string.Empty + zakruglenie + "%";
+        power.enabled = true;
 
     }
 

@@ -176,6 +176,7 @@ public class PlayerBowShooting_0 : MonoBehaviour {
         }
 
 		bowstring.SetPosition (1, new Vector3 (-0.4f - distance / 4, -0.1f, 0f));
+		BowPower.instance.SetPower (distance);
 	}
 
 	//========================================================================================
@@ -243,6 +244,7 @@ public class PlayerBowShooting_0 : MonoBehaviour {
 			AudioSource.PlayClipAtPoint (lunching_arrow_sound [Random.Range (0, lunching_arrow_sound.Length)], new Vector3 (0, 0, 0));
 
 		Player_statistics.arrows_count += 1;
+		GameInventoryPanel.instance.player_weapons.SpendArrow (CurrentWeapon.instance.current_weapon_id);
 	}
 
 	//===================================================================================

@@ -67,7 +67,7 @@ public class PlayerSideTests : GameTest
         score = Add<ScoreController>("score");
         var inventory = Add<GameInventoryPanel>("inventory");
         weapons = inventory.player_weapons = Add<PlayerWeapons>("bar");
-        Add<CurrentWeapon>("current");
+        var current = Add<CurrentWeapon>("current");
         Add<SoundEffects>("sounds");
         pause = Add<PauseGame>("pause");
         pause.enabled = false;
@@ -147,6 +147,8 @@ public class PlayerSideTests : GameTest
             held = bow.arrow = Body("arrow", bow.R_arm_part).gameObject;
             held.SetActive(false);
             bow.bullet = Prefab("bullet");
+            current.player_bow = bow;
+            current.arrows_of_all_weapons = Enumerable.Range(0, 7).Select(i => i == 0 ? bow.bullet : Prefab("arrow" + i)).ToArray();
         }
         else
         {
@@ -193,6 +195,8 @@ public class PlayerSideTests : GameTest
         Assert.Equal(135, bow.R_arm.eulerAngles.z, 3);
         Assert.Equal(-90 - Mathf.Asin(0.5f * Mathf.Sin(45 * Mathf.Deg2Rad)) * Mathf.Rad2Deg + 360, bow.bow.localRotation.eulerAngles.z, 2);
         Assert.Equal(-0.4f - Mathf.Sqrt(8) / 4, bow.bowstring.GetPosition(1).x, 4);
+        Assert.True(BowPower.instance.power.enabled);
+        Assert.Equal("47%", BowPower.instance.power.text); // a pull of 2.83 of 6
 
         Input.ReleaseMouse();
         EngineHost.Frame();
@@ -202,8 +206,6 @@ public class PlayerSideTests : GameTest
         Assert.Equal(f, v.y, 3);
         Assert.False(held.activeSelf);
         Assert.False(BowPower.instance.power.enabled);
-        BowPower.instance.SetPower(3);
-        Assert.Equal("50%", BowPower.instance.power.text);
     }
 
     [Theory]
@@ -367,18 +369,22 @@ public class PlayerSideTests : GameTest
     }
 
     [Fact]
-    public void TheBarAddsTheHelmetBonusSwitchesSpendsAndSavesLessTheUnspentBonus()
+    public void TheBarAddsTheHelmetBonusTheChosenSlotsArrowIsShotAndSpentAndSavedLessTheUnspentBonus()
     {
         Level(helmet: 17, slot1: 2, count1: 1, slot2: 4, count2: 5);
         var slots = weapons.weapon_slots;
         Assert.True(slots.All(s => s.activeSelf));
         Assert.Equal("25", weapons.arrows_count_text[2].text);
         slots[1].GetComponent<SwitchWeapon>().ChangehWeapon();
-        Assert.Equal(1, CurrentWeapon.instance.current_weapon_slot);
-        weapons.SpendArrow(2);
+        Drag(2, 0);
+        Assert.NotNull(GameObject.Find("arrow2(Clone)"));
+        Assert.Equal("0", weapons.arrows_count_text[1].text);
         Assert.Equal(0, CurrentWeapon.instance.current_weapon_slot); // an empty stack falls back to slot 0
+        Drag(2, 0);
+        Assert.NotNull(GameObject.Find("bullet(Clone)")); // slot 0's default arrow, never counted
         slots[2].GetComponent<SwitchWeapon>().ChangehWeapon();
-        for (int i = 0; i < 3; i++) weapons.SpendArrow(4);
+        for (int i = 0; i < 3; i++) Drag(2, 0);
+        Assert.NotNull(GameObject.Find("arrow4(Clone)"));
         Assert.Equal("22", weapons.arrows_count_text[2].text);
         weapons.SaveWeapons();
         Assert.Equal(5, PlayerPrefs.GetInt("weapon_count_4")); // 22 left, 17 of them the helmet's

@@ -111,6 +111,11 @@ for (int i = 0; i < 3; i++)
     weapons.arrows_count_text[i] = Txt(slot.transform);
 }
 inventory.SetActive(true);
+CurrentWeapon current = Add<CurrentWeapon>("CurrentWeapon");
+current.player_bow = bow;
+current.arrows_of_all_weapons = new[] { bow.bullet, bow.bullet, bow.bullet, bow.bullet, bow.bullet, bow.bullet, bow.bullet };
+BowPower power = Add<BowPower>("BowPower", canvas.transform);
+power.power = Txt(canvas.transform);
 
 SoundEffects sounds = Add<SoundEffects>("SoundEffects");
 sounds.wood_impact_sounds = sounds.ground_impact_sounds = sounds.metal_impact_sounds = sounds.bonus_hp_sounds = clips;
@@ -149,10 +154,11 @@ Say("first archer at " + (Vector2)first.transform.position + "; music playing: "
 // 3. The player drags back from the bow and lets go.
 Input.PressMouse(new Vector2(900, 500)); EngineHost.Frame();
 Input.MoveMouse(new Vector2(684, 446)); EngineHost.Frame();
+string readout = power.power.enabled ? power.power.text : "hidden";
 Input.ReleaseMouse(); EngineHost.Frame();
 GameObject shot = (GameObject)Get(bow, "bulletInstance");
 Check(shot != null, "arrow shot");
-Say("arrow shot: force " + (Vector2)Get(bow, "force") + ", velocity " + shot.GetComponent<Rigidbody2D>().velocity);
+Say("power readout while drawing: " + readout + "; arrow shot: force " + (Vector2)Get(bow, "force") + ", velocity " + shot.GetComponent<Rigidbody2D>().velocity);
 
 // It flies into the archer's head: with no physics engine, the trigger is delivered.
 EngineHost.Run(0.3f);
