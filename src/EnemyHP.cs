@@ -48,8 +48,8 @@ public class EnemyHP : MonoBehaviour
         {
             hp -= damage;
 
-            // A damage of exactly 2 moves the bar by half a step; every other value moves it by a
-            // full step.
+            // A damage of exactly 2 passes half a step, every other value a full step; the bar
+            // itself shows hp out of 4.
             if (damage == 2)
             {
                 Game_UI_Button_Controller.Instance.Change_Live_Scrol(true, 0.5f);
@@ -145,11 +145,12 @@ public class EnemyHP : MonoBehaviour
     }
 
     /// <summary>
-    /// Restores hp to 4 when all arrows are cleared for a new round; status_dead_one is not reset
-    /// here.
+    /// Restores hp to 4, and the health bar with it, when all arrows are cleared for a new round;
+    /// status_dead_one is not reset here.
     /// </summary>
     void Restart_HP() //Подписка
     {
         hp = 4;
+        Game_UI_Button_Controller.Instance.Change_Live_Scrol(false, hp);
     }
 }

@@ -14,7 +14,8 @@ public class Game_Shoot_or_Wait_Controller : MonoBehaviour
     public GameObject shoot_or_wait_prefab;
 
     /// <summary>
-    /// Set by Game_Sh_Wa_Obj when a shooting turn starts.
+    /// Set by Game_Sh_Wa_Obj when a shooting turn starts: this side may shoot once. Every new turn
+    /// clears it first, and a shot uses it up (Game_PlayerSender.Fire).
     /// </summary>
     public bool A_version_waiting_obj;
 
@@ -28,6 +29,7 @@ public class Game_Shoot_or_Wait_Controller : MonoBehaviour
     /// </summary>
     public void Set_Task_Wait(bool ver)
     {
+        A_version_waiting_obj = false;
         GameObject obj = Instantiate(shoot_or_wait_prefab, transform.position, transform.rotation, transform);
         obj.GetComponent<Game_Sh_Wa_Obj>().Start_Status(ver);
     }

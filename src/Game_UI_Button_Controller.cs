@@ -23,18 +23,19 @@ public class Game_UI_Button_Controller : MonoBehaviour
     }
 
     /// <summary>
-    /// down lowers the bar by step hit points, a quarter of it for a step of 1; false gives them
-    /// back.
+    /// The bar shows the opponent's hp out of 4. After a hit (down) it reads EnemyHP's hp, since the
+    /// step EnemyHP passes (1, or 0.5 for a hit of 2) is not a share of it; false sets it to step hp,
+    /// which a new round restores.
     /// </summary>
     public void Change_Live_Scrol(bool down, float step)
     {
         if (down)
         {
-            enemy_live_scrol.size -= step / enemy_max_hp;
+            enemy_live_scrol.size = EnemyHP.Instance.hp / enemy_max_hp;
         }
         else
         {
-            enemy_live_scrol.size += step / enemy_max_hp;
+            enemy_live_scrol.size = step / enemy_max_hp;
         }
     }
 

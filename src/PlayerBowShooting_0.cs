@@ -46,9 +46,12 @@ public class PlayerBowShooting_0 : MonoBehaviour {
 	float offset;
 
 	public AudioClip[] lunching_arrow_sound;
+	// This side's archer in the online duel, when the bow is on one: it gets the aim and the shot.
+	Game_PlayerSender duel_archer;
 
 	// Use this for initialization
 	void Start () {
+		duel_archer = GetComponent<Game_PlayerSender> ();
 
 		bowstring.SetVertexCount (3);
 		bowstring.sortingOrder = 3;
@@ -77,6 +80,10 @@ public class PlayerBowShooting_0 : MonoBehaviour {
 				return;
 			
 			if (is_Dead)
+				return;
+
+			// In the duel, only this side's Fire turn may draw a shot.
+			if (duel_archer != null && !Game_Shoot_or_Wait_Controller.Instance.A_version_waiting_obj)
 				return;
 			
 			if (!isAiming)
@@ -148,6 +155,10 @@ public class PlayerBowShooting_0 : MonoBehaviour {
 
 		Moving ();
 		Rotating ();
+		if (duel_archer != null) {
+			duel_archer.angle_default = angle;
+			duel_archer.distance_defoult = distance;
+		}
 		 
 		previous_fingerVector = fingerVector; 
 
@@ -244,7 +255,11 @@ public class PlayerBowShooting_0 : MonoBehaviour {
 			AudioSource.PlayClipAtPoint (lunching_arrow_sound [Random.Range (0, lunching_arrow_sound.Length)], new Vector3 (0, 0, 0));
 
 		Player_statistics.arrows_count += 1;
-		GameInventoryPanel.instance.player_weapons.SpendArrow (CurrentWeapon.instance.current_weapon_id);
+		// The duel has no weapon bar: its shot is sent to the opponent instead.
+		if (duel_archer != null)
+			duel_archer.Fire (force);
+		else
+			GameInventoryPanel.instance.player_weapons.SpendArrow (CurrentWeapon.instance.current_weapon_id);
 	}
 
 	//===================================================================================

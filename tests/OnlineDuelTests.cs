@@ -9,6 +9,8 @@ public class OnlineDuelTests : GameTest
     Game_Controller gc;
     Game_Shoot_or_Wait_Controller turns;
     EnemyHP enemy;
+    Collider2D head, body;
+    GameObject arrow;
     Camera cam;
     Scrollbar live;
     Text title, scores, me, foe;
@@ -40,14 +42,34 @@ public class OnlineDuelTests : GameTest
         Part<Scrollbar>(bar, "Shoot_or_Wait"); Part<Text>(bar, "text_wait"); Part<Image>(bar, "image_wait");
         turns = Obj("Turns").AddComponent<Game_Shoot_or_Wait_Controller>();
         turns.shoot_or_wait_prefab = bar.gameObject;
+        Obj("BowPower").AddComponent<BowPower>().power = Obj("power").AddComponent<Text>();
+        arrow = EngineHost.Prefab(Obj("bullet", null, "Arrow"));
+        var a = arrow.AddComponent<ArrowControllerD>();
+        a.bulletRigidbody = arrow.AddComponent<Rigidbody2D>();
+        arrow.AddComponent<SpriteRenderer>();
+        a.trail = arrow.AddComponent<TrailRenderer>();
+        a.blade_spr_rnd = Obj("blade", arrow.transform, "Arrow").AddComponent<SpriteRenderer>();
+        a.blade = a.blade_spr_rnd.transform;
+        a.blade.gameObject.AddComponent<Collider2D>();
+        a.damage = 1;
         var sender = Obj("Player_I_D").AddComponent<Game_PlayerSender>();
         sender.angle_default = 30; sender.distance_defoult = 2;
+        Bow(sender.transform, arrow).lunching_arrow_sound = new[] { new AudioClip() };
         var archer = Obj("Enemy_archer_D"); archer.SetActive(false);
-        var body = Obj("body", archer.transform).AddComponent<Rigidbody2D>();
-        body.isKinematic = true;
+        Collider2D HitPart(string name, Transform parent, float multiplier)
+        {
+            var c = Obj(name, parent, "Enemy").AddComponent<E_criticalPoint>();
+            c.damage_multiplier = multiplier;
+            c.gameObject.AddComponent<Rigidbody2D>().isKinematic = true;
+            return c.gameObject.AddComponent<Collider2D>();
+        }
+        body = HitPart("body", archer.transform, 1);
+        head = HitPart("head", body.transform, 2);
         Obj("arm", archer.transform).AddComponent<Rigidbody2D>();
         enemy = archer.AddComponent<EnemyHP>();
-        enemy.hp = 4; enemy.body_rgd = body; enemy.dead_sounds = new[] { new AudioClip() };
+        body.GetComponent<E_criticalPoint>().enemy_hp = head.GetComponent<E_criticalPoint>().enemy_hp = enemy;
+        enemy.hp = 4; enemy.body_rgd = body.GetComponent<Rigidbody2D>(); enemy.dead_sounds = new[] { new AudioClip { name = "dead" } };
+        enemy.head_shot_sound = new AudioClip { name = "head" }; enemy.impact_sounds = new[] { new AudioClip { name = "body" } };
         enemy.game_enemy_receiver = archer.AddComponent<Game_EnemyReceiver>();
         enemy.plus_1 = EngineHost.Prefab(new GameObject("plus_1")).AddComponent<ParticleSystem>();
         archer.SetActive(true);
@@ -82,6 +104,8 @@ public class OnlineDuelTests : GameTest
         gc.Create_New_Player();
         EngineHost.Run(4.1f);
         Assert.Equal("Wait", Bar.GetComponentInChildren<Text>().text);
+        Drag(3, 0);
+        Assert.DoesNotContain(Mc.sent_messages, m => m.StartsWith("fire:")); // the unused shot went with the turn
     }
 
     [Fact]
@@ -91,30 +115,62 @@ public class OnlineDuelTests : GameTest
         Assert.InRange(Mc.sent_messages.Count(m => m == "rot:30:2"), 5, 7);
     }
 
+    static float[] Numbers(string message) { return message.Split(':').Skip(1).Select(n => float.Parse(n, System.Globalization.CultureInfo.InvariantCulture)).ToArray(); }
+
+    [Theory]
+    [InlineData("p_0", 1)] // this side's Fire turn: one shot
+    [InlineData("p_1", 0)] // its Wait turn: the press is ignored
+    public void TheDrawnAimIsBroadcastAndAReleaseInTheFireTurnSendsItsOneShot(string myId, int shots)
+    {
+        Duel(myId); EngineHost.Frame();
+        Drag(3, 0, false);
+        EngineHost.Run(0.2f);
+        float[] aim = Numbers(Mc.sent_messages.Last(m => m.StartsWith("rot:")));
+        Assert.Equal(shots == 1 ? new[] { 0f, 3f } : new[] { 30f, 2f }, aim.Select(n => (float)System.Math.Round(n, 3)));
+        Input.ReleaseMouse(); EngineHost.Frame();
+        Drag(3, 0); // a second shot in the same turn
+        var fire = Mc.sent_messages.Where(m => m.StartsWith("fire:")).ToList();
+        Assert.Equal(shots, fire.Count);
+        Assert.Equal(shots == 1, (bool)GameObject.Find("bullet(Clone)"));
+        if (shots == 1) Assert.Equal(new[] { 0f, 3f, 3 * 3 * 142f }, Numbers(fire[0]).Take(3).Select(n => (float)System.Math.Round(n)));
+    }
+
     [Theory]
     [InlineData(true, "1 : 0")]
     [InlineData(false, "0 : 1")]
-    public void TheFourthHitKillsTheOpponentScoresForItsSideAndSendsTheKill(bool orientation, string score)
+    public void ArrowsOnTheOpponentsHeadAndBodyLowerItsHpAndBarAndAtZeroKillScoreForItsSideAndSendTheKill(bool orientation, string score)
     {
         Duel("p_0", orientation); EngineHost.Frame();
-        for (int i = 0; i < 3; i++) enemy.TakeDamage(1);
-        Assert.Equal(0.25f, live.size, 4);
+        GlobalVariables.sound = true;
+        void Hit(Collider2D part, float hp, float bar, string sound)
+        {
+            GameObject shot = Object.Instantiate(arrow);
+            EngineHost.Frame();
+            shot.SendMessage("OnTriggerEnter2D", part);
+            Assert.Equal(hp, enemy.hp);
+            Assert.Equal(bar, live.size, 4);
+            Assert.Equal(sound, EngineHost.clipsPlayedAtPoint.Last().name);
+        }
+        Hit(head, 2, 0.5f, "head");
+        Hit(body, 1, 0.25f, "body");
         Assert.Empty(Mc.sent_messages.Where(m => m == "dead"));
-        enemy.TakeDamage(1); enemy.TakeDamage(1);
-        Assert.Equal(0f, live.size, 4);
+        Hit(body, 0, 0, "dead");
+        Hit(head, 0, 0, "head");
         Assert.Equal(score, scores.text);
         Assert.Single(Mc.sent_messages.Where(m => m == "dead"));
         Assert.False(enemy.game_enemy_receiver.enabled || enemy.body_rgd.isKinematic);
     }
 
     [Fact]
-    public void KillAllArrowRestoresTheHpAndClearsTheTurnBar()
+    public void KillAllArrowRestoresTheHpAndTheHealthBarAndClearsTheTurnBar()
     {
         Duel(); EngineHost.Frame();
         enemy.TakeDamage(1);
+        Assert.Equal(0.75f, live.size, 4);
         Game_Send_Massage_Controller.Send_Kill_all_arrow();
         EngineHost.Frame();
         Assert.Equal(4f, enemy.hp);
+        Assert.Equal(1f, live.size, 4);
         Assert.Null(Bar);
     }
 

@@ -45,7 +45,6 @@ public class PlayerSideTests : GameTest
         root.gameObject.SetActive(false);
         var fx = EngineHost.Prefab(new GameObject("fx")).AddComponent<ParticleSystem>();
         T Add<T>(string name, Transform parent = null) where T : Component { return Obj(name, parent ?? root).AddComponent<T>(); }
-        Transform Body(string name, Transform parent) { var b = Add<Rigidbody2D>(name, parent); b.isKinematic = true; return b.transform; }
         GameObject Prefab(string name) { var g = EngineHost.Prefab(new GameObject(name)); g.AddComponent<Rigidbody2D>(); return g; }
         // The panels, texts, images, sprites, effects and sound lists the inspector fills: plain ones.
         void Fill(Component c)
@@ -131,22 +130,8 @@ public class PlayerSideTests : GameTest
         part.sword_damage = 2;
         if (kind == 0)
         {
-            aim = bow = player.AddComponent<PlayerBowShooting_0>();
-            bow.head = Obj("head", p).transform;
-            bow.R_arm = Obj("R_arm", p).transform;
-            bow.L_arm = Obj("L_arm", p).transform;
-            bow.L_arm.localPosition = new Vector3(1, 0);
-            bow.R_arm_part = Body("R_arm_part", bow.R_arm);
-            bow.R_arm_part.gameObject.AddComponent<HingeJoint2D>().enabled = false;
-            bow.R_arm_spr_rnd = bow.R_arm_part.gameObject.AddComponent<SpriteRenderer>();
-            bow.L_arm_part = Body("L_arm_part", bow.L_arm);
-            bow.bow = Body("bow", bow.L_arm_part);
-            bow.bowstring = bow.bow.gameObject.AddComponent<LineRenderer>();
-            bow.bow_point = Obj("bow_point", bow.bow).transform;
-            bow.bow_point.localPosition = new Vector3(2, 0);
-            held = bow.arrow = Body("arrow", bow.R_arm_part).gameObject;
-            held.SetActive(false);
-            bow.bullet = Prefab("bullet");
+            aim = bow = Bow(p, Prefab("bullet"));
+            held = bow.arrow;
             current.player_bow = bow;
             current.arrows_of_all_weapons = Enumerable.Range(0, 7).Select(i => i == 0 ? bow.bullet : Prefab("arrow" + i)).ToArray();
         }
@@ -164,22 +149,6 @@ public class PlayerSideTests : GameTest
         }
         root.gameObject.SetActive(true);
         EngineHost.Frame();
-        EngineHost.Frame();
-    }
-
-    /// <summary>Presses at the screen's centre and pulls straight back by (dx, dy) world units in two moves, then releases.</summary>
-    static void Drag(float dx, float dy, bool release = true)
-    {
-        var centre = new Vector2(960, 540);
-        Input.PressMouse(centre);
-        EngineHost.Frame();
-        for (int i = 1; i <= 2; i++)
-        {
-            Input.MoveMouse(centre - new Vector2(dx, dy) * 54 * i);
-            EngineHost.Frame();
-        }
-        if (!release) return;
-        Input.ReleaseMouse();
         EngineHost.Frame();
     }
 
