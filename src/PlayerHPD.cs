@@ -38,6 +38,9 @@ public class PlayerHPD : MonoBehaviour {
 		if (bow_shooting != null) {
 			bow_shooting.KillPlayer ();
 		}
+		else if (GetComponent<SpearAiming_0> () != null) {
+			GetComponent<SpearAiming_0> ().KillPlayer ();
+		}
 		else {
 			GetComponent<SpearAiming> ().KillPlayer ();
 		}

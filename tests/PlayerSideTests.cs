@@ -192,6 +192,7 @@ public class PlayerSideTests : GameTest
     [Theory]
     [InlineData(0)]
     [InlineData(1)]
+    [InlineData(2)]
     public void EnemyHitsHurtThePlayerAndAtZeroHpTheAimDiesAndTheGameIsOver(int kind)
     {
         Level(kind);
@@ -202,7 +203,7 @@ public class PlayerSideTests : GameTest
         EngineHost.Run(0.3f);
         Assert.Null(held.transform.parent);
         Assert.False(held.GetComponent<Rigidbody2D>().isKinematic);
-        Assert.True(kind == 1 ? !aim.anim.enabled : bow.bow.parent == null);
+        Assert.True(kind != 0 ? !aim.anim.enabled : bow.bow.parent == null);
         EngineHost.Run(1);
         Assert.True(game.isGameOver && score.GameOverCanvas.activeSelf);
         Assert.False(game.Canvas.activeSelf || game.Skills_Canvas.activeSelf);
