@@ -35,11 +35,12 @@ public class PlayerHPD : MonoBehaviour {
 
 	void Dead () {
 		PlayerBowShooting_0 bow_shooting = GetComponent<PlayerBowShooting_0> ();
+		SpearAiming_0 spear_aiming_0 = GetComponent<SpearAiming_0> ();
 		if (bow_shooting != null) {
 			bow_shooting.KillPlayer ();
 		}
-		else if (GetComponent<SpearAiming_0> () != null) {
-			GetComponent<SpearAiming_0> ().KillPlayer ();
+		else if (spear_aiming_0 != null) {
+			spear_aiming_0.KillPlayer ();
 		}
 		else {
 			GetComponent<SpearAiming> ().KillPlayer ();
