@@ -5,8 +5,8 @@ public class ArrowDetector_Methods : MonoBehaviour {
 
     public static Vector2 GetPos(Vector2 pos0, Vector2 vel0, float t)
     {
-        // At t = 0.5 the drop term is 9.81 * 0.25 * 2.3 ≈ 5.64 units.
-        return pos0 + vel0 * t + new Vector2(0, -9.81f * t * t * 2.3f); // * 2.3f if you change percent gravity in Rigidbody2D
+        // At t = 0.5 the drop term is 9.81 * 0.25 * 2.3 / 2 ≈ 2.82 units.
+        return pos0 + vel0 * t + new Vector2(0, -9.81f * t * t * 2.3f / 2); // * 2.3f if you change percent gravity in Rigidbody2D
     }
 
     public static Vector3 GetDir(Vector3 pos0, Vector3 vel0, float t)

@@ -71,7 +71,8 @@ public class E_mageAttack : MonoBehaviour {
 			return;
 		}
 		// Each attack animation calls this again, so attacks repeat at random delays until the
-		// player dies.
+		// player dies. A pending attack is replaced, so only one chain runs.
+		CancelInvoke ("PlayAttackAnim");
 		Invoke ("PlayAttackAnim", Random.Range(minShotDelay, maxShotDelay));
 	}
 	void PlayAttackAnim () {
@@ -167,7 +168,9 @@ public class E_mageAttack : MonoBehaviour {
 		hp.anim.SetTrigger ("activate_teleport");
 		Instantiate (teleport_start_particles, new Vector2 (transform.position.x + 0.5f, transform.position.y + 2), transform.rotation);
 		// The 0.12-second delay lets the teleport animation and particles play first. Teleport
-		// checks again, since the mage may die or start attacking in the meantime.
+		// checks again, since the mage may die or start attacking in the meantime. A second call
+		// in that time replaces the pending teleport.
+		CancelInvoke ("Teleport");
 		Invoke ("Teleport", 0.12f);
 	}
 	public void Teleport () {

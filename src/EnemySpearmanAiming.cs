@@ -339,7 +339,7 @@ public class EnemySpearmanAiming : MonoBehaviour {
 		StopCoroutine ("Rotate");
 
 		CancelInvoke ("FindAngleAndPower");
-		CancelInvoke ("LaunchingArrow");
+		CancelInvoke ("LaunchSpear");
 
 		Invoke ("FindAngleAndPower", Random.Range(0.05f, 0.5f));
 	}

@@ -72,7 +72,7 @@ public class SpawnPosition : MonoBehaviour {
 			spawn_pos = new Vector2 (mage_pos.x, Random.Range(mage_pos.y + 6, max_y_pos));
 		}
 		else {
-			spawn_pos = new Vector2 (mage_pos.x, Random.Range(min_y_pos + 6, mage_pos.y - 6));
+			spawn_pos = new Vector2 (mage_pos.x, Random.Range(min_y_pos, mage_pos.y - 6));
 		}
 		previous_pos = spawn_pos;
 		return spawn_pos;

@@ -108,9 +108,9 @@ public class CombatEnemyAttackTests : GameTest
     }
 
     [Theory]
-    [InlineData(2f, "jump")]
-    [InlineData(4f, "crouch")]
-    [InlineData(-1f, null)]
+    [InlineData(0f, "jump")]   // the arrow falls 9.81 * 2.3 / 2 * t², 1.69 by the guard line
+    [InlineData(2f, "crouch")]
+    [InlineData(-2f, null)]
     public void SpearmanDodgesArrowCrossingItsGuardLine(float y, string dodge)
     {
         spearman.gameObject.SetActive(true);
@@ -120,6 +120,21 @@ public class CombatEnemyAttackTests : GameTest
         arrow.AddComponent<Rigidbody2D>().velocity = new Vector2(20, 0);
         spearman.arrowDetect.SendMessage("OnTriggerEnter2D", arrow.AddComponent<Collider2D>());
         Assert.Equal(dodge, spearman.anim.triggers.SingleOrDefault());
+    }
+
+    [Fact]
+    public void ADodgeBetweenTheAimAndTheThrowDropsThatThrowAndAimsAgain()
+    {
+        spearman.gameObject.SetActive(true);
+        EngineHost.Frame();
+        spearman.SendMessage("FindAngleAndPower");
+        EngineHost.Run(0.45f); // turned; the throw would come 0.3 s after the turn
+        spearman.Dodge("jump");
+        spearman.EndAnimationJump();
+        EngineHost.Run(0.4f);
+        Assert.Equal(new[] { "jump" }, spearman.anim.triggers);
+        EngineHost.Run(0.8f);
+        Assert.Equal(new[] { "jump", "throw_spear" }, spearman.anim.triggers);
     }
 
     [Fact]
@@ -164,7 +179,7 @@ public class CombatEnemyAttackTests : GameTest
         mage.arrow_detector.SendMessage("OnTriggerEnter2D", arrow);
         Assert.Equal(0f, mage.transform.position.y);
         EngineHost.Run(0.14f);
-        Assert.True(mage.transform.position.y <= -6);
+        Assert.True(mage.transform.position.y < -6); // anywhere in [-12, -6]
         Assert.Equal("teleport", EngineHost.clipsPlayedAtPoint.Last().name);
         mage.arrow_detector.SendMessage("OnTriggerEnter2D", arrow);
         EngineHost.Run(2.1f);
@@ -173,6 +188,23 @@ public class CombatEnemyAttackTests : GameTest
         EngineHost.Run(0.14f);
         Assert.True(mage.transform.position.y >= 0);
         Assert.Equal(2, mage.GetComponent<Animator>().triggers.Count);
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ASecondTeleportOrAShieldBeforeTheTeleportKeepsOneMoveAndOneAttackChain(bool shield)
+    {
+        mage.use_teleport = true;
+        mage.minShotDelay = mage.maxShotDelay = 1;
+        SpawnPosition.Init();
+        mage.gameObject.SetActive(true);
+        EngineHost.Frame();
+        mage.UseTeleport();
+        if (shield) mage.UseShield(); else mage.UseTeleport();
+        EngineHost.Run(3.5f);
+        Assert.True(mage.transform.position.y <= -6);
+        Assert.Equal(3, mage.GetComponent<Animator>().triggers.Count(t => t == "attack"));
     }
 
     [Theory]

@@ -305,7 +305,7 @@ public class CombatTests : GameTest
         var incoming = Obj("a", null, "Arrow");
         incoming.AddComponent<Rigidbody2D>().velocity = new Vector2(20, 0);
         EngineHost.Run(0.3f);
-        incoming.transform.position = first.transform.position + new Vector3(-2, 2, 0);
+        incoming.transform.position = first.transform.position + new Vector3(-2, 0, 0);
         first.GetComponentInChildren<E_ArrowDetector>().SendMessage("OnTriggerEnter2D", incoming.AddComponent<Collider2D>());
         Assert.Equal("jump", first.GetComponent<Animator>().triggers.Single());
         game.isPlayerDead = player_dead;
