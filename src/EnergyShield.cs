@@ -24,6 +24,7 @@ public class EnergyShield : MonoBehaviour
     public Sprite reflecting_sprite;
 
     private Rigidbody2D other_rgb;
+    private Tween life_timer;
 
     // Start is called before the first frame update
     void Start()
@@ -47,12 +48,13 @@ public class EnergyShield : MonoBehaviour
         transform.DOScale(1f,0.3f).SetEase(Ease.OutBack);
         is_active = true;
         shield_coll.enabled = true;
-        DOVirtual.DelayedCall(life_time, ()=> { Deactivate(); });
+        life_timer = DOVirtual.DelayedCall(life_time, ()=> { Deactivate(); });
        
     }
 
     public void Deactivate()
     {
+        life_timer.Kill();
         is_active = false;
         // The collider stays on until the shrink tween finishes, so arrows are still blocked
         // during the 0.3 second scale-down.

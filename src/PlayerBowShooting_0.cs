@@ -265,7 +265,7 @@ public class PlayerBowShooting_0 : MonoBehaviour {
 	//===================================================================================
 	void ResetBowString(){
 		bowstring.SetPosition(0, new Vector3(-0.4f, 1.38f, 0f));
-		bowstring.SetPosition(1, new Vector3(-0.4f, 0.1f, 0f));
+		bowstring.SetPosition(1, new Vector3(-0.4f, -0.1f, 0f));
 		bowstring.SetPosition(2, new Vector3(-0.4f, -1.38f, 0f));
 	}
 

@@ -64,13 +64,12 @@ public class SpearAiming : MonoBehaviour {
 			timeJump += Time.deltaTime;
 		}
 
-		// While a jump or crouch state plays, the dodge timer stays frozen and throwing is not
-		// re-enabled.
+		// While a jump or crouch state plays, the dodge timer stays frozen. Throwing comes back
+		// with ShowSpear or EndAnimationJump.
 		if (anim.GetCurrentAnimatorStateInfo(0).IsName ("jump") || anim.GetCurrentAnimatorStateInfo(0).IsName ("crouch")) {
 			return;
 		} else {
 			startTimerJump = true;
-			can_throw_spear = true;
 		}
 			
 		// Touch input is ignored from a dodge until EndAnimationJump restores activeAim.

@@ -238,6 +238,7 @@ public class PlayerSideTests : GameTest
     {
         Level(kind);
         Drag(0.5f, -3); // aimed 80 degrees down: the aim stops at -60
+        Drag(0.5f, -3); // while the throw plays: ignored
         Assert.Equal(new[] { "throw_spear" }, Triggers);
         (kind == 1 ? ninja.gameObject : player).SendMessage("LaunchSimpleSpear");
         var thrown = GameObject.Find("spear1(Clone)");
@@ -323,6 +324,11 @@ public class PlayerSideTests : GameTest
         shield.SendMessage("OnTriggerEnter2D", EnemyArrow());
         Assert.True(shield.is_active && shield.current_hp == 1);
         shield.SendMessage("OnTriggerEnter2D", EnemyArrow());
+        Assert.False(shield.is_active);
+        EngineHost.Run(4.1f); // the reload
+        skills.Shield1();
+        EngineHost.Run(2.1f); // the new shield's life; the first one's timer, long run out, drops nothing twice
+        skills.Shield1();     // so a press waits for the new reload
         Assert.False(shield.is_active);
     }
 

@@ -22,7 +22,7 @@ namespace DG.Tweening
         internal Action<float> apply;
         internal TweenCallback on_complete;
 
-        static readonly List<Tween> running = new List<Tween>();
+        internal static readonly List<Tween> running = new List<Tween>();
 
         static Tween()
         {
@@ -82,6 +82,15 @@ namespace DG.Tweening
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.on_complete = action; return t; }
+    }
+
+    public static class TweenExtensions
+    {
+        /// <summary>Stops the tween; with complete, it first calls its OnComplete.</summary>
+        public static void Kill(this Tween t, bool complete = false)
+        {
+            if (t != null && Tween.running.Remove(t) && complete && t.on_complete != null) t.on_complete();
+        }
     }
 
     public static class DOVirtual
