@@ -174,7 +174,7 @@ public class BowsPanel : MonoBehaviour
 
         if (PlayerInventory.bows[id] == 0)
         {
-            CheckEquipButtons(id);
+            CheckEquipButtons(0);
 
             PlayerInventory.current_bow_id = 0;
             PlayerPrefs.SetInt("current_bow_id", 0);

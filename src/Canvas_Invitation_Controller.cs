@@ -39,6 +39,7 @@ public class Canvas_Invitation_Controller : MonoBehaviour
     private string plus_someone_text = " challenges you!";
 
     private bool status_run_panels = true;
+    private Tween reset_invitation;
     /// <summary>
     /// True while neither the single nor the multiple invitation panel is open.
     /// </summary>
@@ -88,6 +89,8 @@ public class Canvas_Invitation_Controller : MonoBehaviour
         if (stat && status_run_panels)
         {
             status_run_panels = false;
+            // A reset still waiting from the last close runs now, before this invitation's text.
+            reset_invitation.Kill(true);
 
             Panel_Blocker.SetActive(!status_run_panels);
             isSingl_Plaer_Scene(true);
@@ -142,7 +145,7 @@ public class Canvas_Invitation_Controller : MonoBehaviour
 
             // The reset waits until well after the 0.2 s slide-out, so the text and photo don't
             // visibly change while the panel leaves.
-            DOVirtual.DelayedCall(1.5f, () =>
+            reset_invitation = DOVirtual.DelayedCall(1.5f, () =>
             {
                 someone_photo.sprite = def_someone_photo;
                 someone_text.text = def_someone_text;

@@ -171,6 +171,7 @@ public class Game_Controller : MonoBehaviour
     private void LeaveMPGame()
     {
         MultiplayerController.Instance.LeaveGame();
+        _multiplayerReady = false;
 
         // This delayed confirmation only runs when the player pressed the exit button.
         if (_multiplayerGame == true)

@@ -80,11 +80,12 @@ public class PauseGame : MonoBehaviour
             pause_button.SetActive(false);
 
             // Time keeps running for one more second so the panel can open. The delayed call
-            // ignores timeScale, so it still fires and then freezes the game.
+            // ignores timeScale, so it still fires and then freezes the game, unless it was
+            // unpaused or left meanwhile.
             Time.timeScale = 1;
             DOVirtual.DelayedCall(1, ()=> {
 
-                Time.timeScale = 0;
+                if (isPaused && this) Time.timeScale = 0;
 
             }, true);
         }

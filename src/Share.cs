@@ -52,6 +52,7 @@ public class Share : MonoBehaviour {
         RenderTexture.active = null;
         Destroy(rt);
         byte[] bytes = screenShot.EncodeToPNG();
+        Destroy(screenShot);
         // Same file name each time, so every share overwrites the previous screenshot.
         string path = Application.persistentDataPath + "/Screenshot.png";
         File.WriteAllBytes(path, bytes);
