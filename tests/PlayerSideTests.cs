@@ -327,7 +327,7 @@ public class PlayerSideTests : GameTest
         Assert.False(shield.is_active);
         EngineHost.Run(4.1f); // the reload
         skills.Shield1();
-        EngineHost.Run(2.1f); // the new shield's life; the first one's timer, long run out, drops nothing twice
+        EngineHost.Run(2.1f); // the new shield's life; the first one's timer stopped when it dropped
         skills.Shield1();     // so a press waits for the new reload
         Assert.False(shield.is_active);
     }
