@@ -1,4 +1,4 @@
-// The start (issue 7): one single-player round of Level1. This program only does the engine's part
+// The start: one single-player round of Level1. This program only does the engine's part
 // (saved game, scene objects wired as the inspector would, frames, touches, the triggers and animation
 // event that physics and the animator would deliver) and prints what the game computed; exit 1 if a step fails.
 using System;
