@@ -113,19 +113,19 @@ public class E_mageAttack : MonoBehaviour {
 		// elevation.
 		angle = Random.Range (-40, angle_deg - 20);
 		float distance_x = trg_x - arw_x;
-		float time = 2 * (arw_y + distance_x * Mathf.Tan (angle * Mathf.Deg2Rad) - trg_y) / 9.81f;
-		float sqrt = Mathf.Sqrt (time);
-		power = distance_x / sqrt / Mathf.Cos (angle * Mathf.Deg2Rad);
+		float time_squared = 2 * (arw_y + distance_x * Mathf.Tan (angle * Mathf.Deg2Rad) - trg_y) / 9.81f;
+		float time = Mathf.Sqrt (time_squared);
+		power = distance_x / time / Mathf.Cos (angle * Mathf.Deg2Rad);
 	}
 	void LaunchingArrow () {
 		if (hp.isDead) {
 			return;
 		}
-		float sin = Mathf.Cos(angle * Mathf.Deg2Rad);
-		float cos = Mathf.Sin(angle * Mathf.Deg2Rad);
+		float cos = Mathf.Cos(angle * Mathf.Deg2Rad);
+		float sin = Mathf.Sin(angle * Mathf.Deg2Rad);
 		GameObject clone_fireball = Instantiate (fireball, fireball_spawn_point.position, fireball_spawn_point.rotation);
 		power += GetPowerOffset ();
-		Vector2 vector = new Vector2 (sin * 90 * power, cos * 90 * power);
+		Vector2 vector = new Vector2 (cos * 90 * power, sin * 90 * power);
 		clone_fireball.GetComponent<Rigidbody2D>().AddForce (vector);
 		if (make_two_shots) {
 			GameObject clone_fireball_2 = Instantiate (fireball, fireball_spawn_point.position, fireball_spawn_point.rotation);

@@ -126,8 +126,8 @@ public class EnemySpearmanAiming : MonoBehaviour {
 		// Projectile relation with g = 9.81: t² = 2(y0 + dx·tan a − y1)/g, and power = dx / (t·cos
 		// a). Example: target 10 units left at the same height with a = −30° gives t ≈ 1.09 s and
 		// power ≈ −10.6. The negative power flips (cos, sin), so the spear flies left and upward.
-		var ttt = 2*(enemy_y + (target_x - enemy_x)*Mathf.Tan(angle*Mathf.Deg2Rad) - target_y)/9.81f;
-		var timeX = Mathf.Sqrt(ttt);
+		var time_squared = 2*(enemy_y + (target_x - enemy_x)*Mathf.Tan(angle*Mathf.Deg2Rad) - target_y)/9.81f;
+		var timeX = Mathf.Sqrt(time_squared);
 		power = distX / timeX / Mathf.Cos(angle*Mathf.Deg2Rad);
 
 		distance = power / 6;

@@ -67,19 +67,17 @@ public class FlyingEnemy_1 : MonoBehaviour {
 		float distance_x = trg_x - arw_x;
 		// This is the squared flight time under gravity 9.81 for a projectile passing through the
 		// target at this angle. A negative value makes the Sqrt return NaN.
-		float time = 2 * (arw_y + distance_x * Mathf.Tan (angle * Mathf.Deg2Rad) - trg_y) / 9.81f;
-		float sqrt = Mathf.Sqrt (time);
-		power = distance_x / sqrt / Mathf.Cos (angle * Mathf.Deg2Rad);
+		float time_squared = 2 * (arw_y + distance_x * Mathf.Tan (angle * Mathf.Deg2Rad) - trg_y) / 9.81f;
+		float time = Mathf.Sqrt (time_squared);
+		power = distance_x / time / Mathf.Cos (angle * Mathf.Deg2Rad);
 	}
 	void LaunchingArrow () {
-		// The names are swapped: "sin" holds the horizontal cosine part and "cos" the vertical
-		// sine part.
-		float sin = Mathf.Cos(angle * Mathf.Deg2Rad);
-		float cos = Mathf.Sin(angle * Mathf.Deg2Rad);
+		float cos = Mathf.Cos(angle * Mathf.Deg2Rad);
+		float sin = Mathf.Sin(angle * Mathf.Deg2Rad);
 		GameObject clone_fireball = Instantiate (fireball, fireball_spawn_point.position, fireball_spawn_point.rotation);
 		power += GetPowerOffset ();
 		// The factor 90 scales the speed into an AddForce impulse.
-		Vector2 vector = new Vector2 (sin * 90 * power, cos * 90 * power);
+		Vector2 vector = new Vector2 (cos * 90 * power, sin * 90 * power);
 		clone_fireball.GetComponent<Rigidbody2D>().AddForce (vector);
 		if (GlobalVariables.sound) {
 			AudioSource.PlayClipAtPoint (lunching_fireball_sound[Random.Range(0, lunching_fireball_sound.Length)], Vector3.zero);
