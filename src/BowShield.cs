@@ -72,7 +72,7 @@ public class BowShield : MonoBehaviour
 
     /// <summary>
     /// The shield flashes opaque white, then returns to semi-transparent after 0.2 seconds via
-    /// Test.
+    /// ResetColor.
     /// </summary>
     void CollideWithArrow(Collider2D other)
     {
@@ -91,7 +91,7 @@ public class BowShield : MonoBehaviour
             Destroy(other.transform.parent.gameObject);
         }
         
-        Invoke("Test", 0.2f);
+        Invoke("ResetColor", 0.2f);
         if (GlobalVariables.sound)
         {
             // A random clip plays at the world origin.
@@ -99,7 +99,7 @@ public class BowShield : MonoBehaviour
         }
     }
 
-    void Test()
+    void ResetColor()
     {
 
         spr.color = new Color32(255, 255, 255, 168);

@@ -60,14 +60,14 @@ public class EnergyBall : MonoBehaviour
         }
 
         // After the opaque white flash, the colour resets to alpha 168 after 0.2 seconds.
-        Invoke("Test", 0.2f);
+        Invoke("ResetColor", 0.2f);
         if (GlobalVariables.sound)
         {
             AudioSource.PlayClipAtPoint(impact_sounds[Random.Range(0, impact_sounds.Length)], Vector3.zero);
         }
     }
 
-    void Test()
+    void ResetColor()
     {
 
         spr.color = new Color32(255, 255, 255, 168);

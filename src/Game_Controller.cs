@@ -251,10 +251,10 @@ public class Game_Controller : MonoBehaviour
     {
 
         // The new enemy archer appears at the mirrored right point (18, -9.3) and this side waits.
-        GameObject new_enemyReceiver_prefab = Instantiate(this.new_enemyReceiver_prefab);
-        new_enemyReceiver_prefab.transform.position = new Vector3(18, -9.3f, 0);
-        new_enemyReceiver_prefab.name = "Enemy_archer_D";
-        Assets.All_Scripts.Status_Scene.Inst.new_enemy_gameObj = new_enemyReceiver_prefab;
+        GameObject new_enemyReceiver = Instantiate(new_enemyReceiver_prefab);
+        new_enemyReceiver.transform.position = new Vector3(18, -9.3f, 0);
+        new_enemyReceiver.name = "Enemy_archer_D";
+        Assets.All_Scripts.Status_Scene.Inst.new_enemy_gameObj = new_enemyReceiver;
         Game_Shoot_or_Wait_Controller.Instance.Set_Task_Wait(false);
 
 

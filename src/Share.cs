@@ -27,7 +27,7 @@ public class Share : MonoBehaviour {
 	private void ScreenshotSaved(){
 	}
 
-    IEnumerator Share_2()
+    IEnumerator ShareScreenshot()
     {
         // Waits until the frame has finished rendering before capturing.
         yield return new WaitForEndOfFrame();
@@ -130,7 +130,7 @@ public class Share : MonoBehaviour {
 		else
             My_GoogleAnalytics.Instance.Click_Button_Share(false);
 
-		StartCoroutine (Share_2 ());
+		StartCoroutine (ShareScreenshot ());
 
 
 	}
