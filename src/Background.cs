@@ -44,7 +44,7 @@ public class Background : MonoBehaviour
     public void SetBackground() {
         // Narrow aspect ratios (≤1.37, such as 4:3 ≈1.33) raise and enlarge the background to
         // cover the screen. This adjustment is never reverted.
-        if((float)Screen.width/(float)Screen.height <= 1.37f) {
+        if((float)Screen.width/Screen.height <= 1.37f) {
             transform.position = new Vector3(0,2,0);
             transform.localScale = new Vector3(1.15f,1.15f,0);
         }

@@ -37,7 +37,7 @@ public class BowsPanel : MonoBehaviour
         {
             // Child 3 holds the buy group and its child 1 the price label; child 4 is the equip
             // button.
-            slots[i].transform.GetChild(3).transform.GetChild(1).GetComponent<Text>().text = string.Empty + prices[i];
+            slots[i].transform.GetChild(3).GetChild(1).GetComponent<Text>().text = string.Empty + prices[i];
         }
     }
     void CheckEquipment()

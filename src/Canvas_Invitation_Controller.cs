@@ -226,13 +226,12 @@ public class Canvas_Invitation_Controller : MonoBehaviour
     {
         Sprite get_sprite = null;
 
-        Texture2D imageToSave = get_sprites2d;
-        Rect destRect = new Rect(0, 0, imageToSave.width, imageToSave.height); ;
-        Sprite.Create(imageToSave, destRect, new Vector2(0, 0), 2);
+        Rect destRect = new Rect(0, 0, get_sprites2d.width, get_sprites2d.height); ;
+        Sprite.Create(get_sprites2d, destRect, new Vector2(0, 0), 2);
 
         // The pivot is bottom-left and there are 0.01 pixels per unit, so one pixel spans 100
         // units. A null texture throws at width, before any sprite is made.
-        get_sprite = Sprite.Create(imageToSave, destRect, new Vector2(0, 0), 0.01f);
+        get_sprite = Sprite.Create(get_sprites2d, destRect, new Vector2(0, 0), 0.01f);
 
         if (get_sprite != null)
         {

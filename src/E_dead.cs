@@ -114,7 +114,7 @@ public class E_dead : MonoBehaviour {
 			hing_jounts [i].gameObject.layer = 4;
 		}
 		for (int i = 0; i < rgd_bodies.Length; i++) {
-			rgd_bodies [i].transform.SetParent (transform.transform);
+			rgd_bodies [i].transform.SetParent (transform);
 		}
 	}
 	public void PoisonDead () {

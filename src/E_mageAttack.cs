@@ -232,7 +232,7 @@ public class E_mageAttack : MonoBehaviour {
 		if (staff_rgb == null) {
 			return;
 		}
-		staff_rgb.GetComponent<Transform> ().SetParent (null);
+		staff_rgb.transform.SetParent (null);
 		staff_rgb.isKinematic = false;
 		staff_rgb.velocity = L_arm_part_rgb.velocity;
 	}

@@ -237,7 +237,7 @@ public class EnemySpearmanAiming : MonoBehaviour {
 		dirX = Mathf.Cos(angle*Mathf.Deg2Rad);
 		dirY = Mathf.Sin(angle*Mathf.Deg2Rad);
 
-		spearInstance = Instantiate (bullet, spear.transform.position, spear.transform.rotation) as GameObject;
+		spearInstance = Instantiate (bullet, spear.transform.position, spear.transform.rotation);
 
 		power += GetPowerOffset ();
 

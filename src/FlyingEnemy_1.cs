@@ -84,8 +84,6 @@ public class FlyingEnemy_1 : MonoBehaviour {
 		}
 	}
 	float GetPowerOffset () {
-		float power_offset = 0;
-		power_offset = Random.Range (-1f, 1f);
-		return power_offset;
+		return Random.Range (-1f, 1f);
 	}
 }

@@ -46,7 +46,7 @@ public class HelmetsPanel : MonoBehaviour
     {
         for (int i = 0; i < helmets_cost.Length; i++)
         {
-            slots[i].transform.GetChild(3).transform.GetChild(1).GetComponent<Text>().text = string.Empty + helmets_cost[i];
+            slots[i].transform.GetChild(3).GetChild(1).GetComponent<Text>().text = string.Empty + helmets_cost[i];
         }
     }
     void CheckEquipment()

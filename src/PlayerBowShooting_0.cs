@@ -60,8 +60,8 @@ public class PlayerBowShooting_0 : MonoBehaviour {
 		bowstring.SetPosition(1, new Vector3(-0.4f, -0.1f, 0f));
 		bowstring.SetPosition(2, new Vector3(-0.4f, -1.38f, 0f));
 
-		float H = Mathf.Abs (R_arm.transform.position.x - L_arm.transform.position.x);
-		float Ha = Mathf.Abs (transform.TransformPoint (L_arm.transform.position).x - transform.TransformPoint (bow_point.transform.position).x);
+		float H = Mathf.Abs (R_arm.position.x - L_arm.position.x);
+		float Ha = Mathf.Abs (transform.TransformPoint (L_arm.position).x - transform.TransformPoint (bow_point.position).x);
 
 		// Ratio of the arm spacing to the left-arm-to-bow spacing; Rotating scales the aim sine by
 		// it.
@@ -214,21 +214,21 @@ public class PlayerBowShooting_0 : MonoBehaviour {
 
 		R_arm.rotation = Quaternion.AngleAxis(angle + 90, Vector3.forward);
 
-		double alpha = angle * Mathf.Deg2Rad;
+		float alpha = angle * Mathf.Deg2Rad;
 
-		D = (float)(k * Mathf.Sin ((float)alpha));
+		D = k * Mathf.Sin (alpha);
 
 		// Asin returns NaN when |D| exceeds 1, so k times the sine of the clamped angle must stay
 		// within [-1, 1].
-		deg = (float)(Mathf.Asin (D) * Mathf.Rad2Deg);
+		deg = Mathf.Asin (D) * Mathf.Rad2Deg;
 
-		required_angle = (float)(180 - deg - angle); // Required angle for Left_Arm
-		required_angle = (float)(required_angle + 90);
+		required_angle = 180 - deg - angle; // Required angle for Left_Arm
+		required_angle = required_angle + 90;
 		L_arm.rotation = Quaternion.AngleAxis(-required_angle, Vector3.forward);
 
  		bow.localRotation = Quaternion.Euler(new Vector3(0,0,-(90 + deg)));
 
-		directionVector = new Vector2((float)(Mathf.Cos((float)alpha)), (float)(Mathf.Sin((float)alpha)));
+		directionVector = new Vector2(Mathf.Cos(alpha), Mathf.Sin(alpha));
 
 	}
 
@@ -242,7 +242,7 @@ public class PlayerBowShooting_0 : MonoBehaviour {
 		arrow.SetActive (false);
 		arrow_is_active = false;
 
-		bulletInstance = (GameObject)Instantiate(bullet, arrow.transform.position, arrow.transform.rotation);
+		bulletInstance = Instantiate(bullet, arrow.transform.position, arrow.transform.rotation);
 		// Force grows with the pull squared: a 2-unit drag gives 2 * 284 = 568, a full pull 6 *
 		// 852 = 5112.
 		force = directionVector * vDistance.magnitude * power;
@@ -302,7 +302,7 @@ public class PlayerBowShooting_0 : MonoBehaviour {
 	}
 
 	void ReleaseBow(){
-		bow.transform.SetParent (null);
+		bow.SetParent (null);
 		bow.GetComponent<Rigidbody2D> ().isKinematic = false;
 		bow.GetComponent<Rigidbody2D> ().velocity = L_arm_part.GetComponent<Rigidbody2D> ().velocity;
 	}

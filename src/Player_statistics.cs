@@ -136,7 +136,7 @@ public class Player_statistics : MonoBehaviour
         if (arrows_count > 0)
         {
             // Example: 7 hits from 9 arrows gives 77, because the cast truncates 77.7.
-            result = (int)(((float)number_of_hits / (float)arrows_count) * 100);
+            result = (int)(((float)number_of_hits / arrows_count) * 100);
         } else
         {
             result = 0;
@@ -153,7 +153,7 @@ public class Player_statistics : MonoBehaviour
         if (total_arrows_count > 0)
         {
             // Also writes the field, so calling this updates total_accuracy as a side effect.
-            total_accuracy = (int)(((float)total_number_of_hits / (float)total_arrows_count) * 100);
+            total_accuracy = (int)(((float)total_number_of_hits / total_arrows_count) * 100);
         }
         else
         {

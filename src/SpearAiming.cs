@@ -233,7 +233,7 @@ public class SpearAiming : MonoBehaviour {
 		spear.SetActive (false);
 
 		// PlayerInventory.current_bow_id must be a valid index into spears.
-		spearInstance = Instantiate (spears[PlayerInventory.current_bow_id], spear.transform.position, spear.transform.rotation) as GameObject;
+		spearInstance = Instantiate (spears[PlayerInventory.current_bow_id], spear.transform.position, spear.transform.rotation);
 		// The force does not depend on drag power: it is always 4800 along the aim. For example,
 		// at 30° it is about (4157, 2400).
 		force = directionVector * 6f * 800;

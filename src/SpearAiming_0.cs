@@ -197,7 +197,7 @@ public class SpearAiming_0 : MonoBehaviour {
 
 		spear.SetActive (false);
 
-		spearInstance = Instantiate (spears[PlayerInventory.current_bow_id], spear.transform.position, spear.transform.rotation) as GameObject;
+		spearInstance = Instantiate (spears[PlayerInventory.current_bow_id], spear.transform.position, spear.transform.rotation);
 		// The force is always 4800 along the aim, regardless of power.
 		force = directionVector * 6f * 800;
 		spearInstance.GetComponent<Rigidbody2D> ().AddForce(force);
